@@ -269,8 +269,7 @@ namespace SelvoVan.ArgusObjects
         {
             get
             {
-                IObject io = GetObject(0);
-                if (null == io)
+                if (null == GetObject(0))
                     return string.Empty;
                 return Objects[0].ToString();
             }
@@ -280,8 +279,7 @@ namespace SelvoVan.ArgusObjects
         {
             get
             {
-                IObject io = GetObject(1);
-                if (null == io)
+                if (null == GetObject(1))
                     return string.Empty;
                 return Objects[1].ToString();
             }
@@ -291,8 +289,7 @@ namespace SelvoVan.ArgusObjects
         {
             get
             {
-                IObject io = GetObject(0);
-                if (null == io)
+                if (null == GetObject(0))
                     return string.Empty;
                 return Objects[0].Description;
             }
@@ -302,8 +299,7 @@ namespace SelvoVan.ArgusObjects
         {
             get
             {
-                IObject io = GetObject(1);
-                if (null == io)
+                if (null == GetObject(1))
                     return string.Empty;
                 return Objects[1].Description;
             }
