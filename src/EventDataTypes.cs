@@ -4,13 +4,13 @@ using SelvoVan.XmlObjectInterfaceVersion1_2;
 
 namespace SelvoVan.ArgusObjects
 {
+    /// <summary>
+    /// Unknown (-1) and None (0) are set explicitly; the remaining members count up from 1 in
+    /// order. Their values go to XML as integers, so inserting or reordering members changes
+    /// the meaning of stored files.
+    /// </summary>
     public enum ZoneTypeId
     {
-        /// <summary>
-        /// Unknown (-1) and None (0) are set explicitly; the remaining members count up from 1 in
-        /// order. Their values go to XML as integers, so inserting or reordering members changes
-        /// the meaning of stored files.
-        /// </summary>
         Unknown = -1,
         None = 0,
         Restricted,
